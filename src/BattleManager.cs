@@ -80,6 +80,8 @@ public class BattleManager : NetworkBehaviour {
         {
             foreach (Entity entity in entities)
             {
+                if (entity.State == EntityStates.Dead)
+                    continue;
                 currentPlayer = entity;
                 currentPlayer.StartTurn();
                 // Each entity keeps the turn until its state becomes WaitingForTurn; the loop
