@@ -238,7 +238,6 @@ namespace UnityEngine
         public Transform parent
         {
             get { return gameObject.parent == null ? null : gameObject.parent.transform; }
-            set { SetParent(value); }
         }
 
         public int childCount
