@@ -25,11 +25,12 @@ namespace UnityEngine
             copy.name = source.name + "(Clone)";
             if (parent != null)
                 copy.transform.SetParent(parent, false);
-            foreach (Component component in copies.Values.OfType<Component>().ToList())
+            List<Component> components = copies.Values.OfType<Component>().ToList();
+            foreach (Component component in components)
                 foreach (FieldInfo field in Engine.Fields(component.GetType()))
                     if (field.GetValue(component) is Object value && copies.ContainsKey(value))
                         field.SetValue(component, copies[value]);
-            foreach (Component component in copies.Values.OfType<Component>().ToList())
+            foreach (Component component in components)
                 Engine.Send(component, "Awake");
             return (T)copies[original];
         }
