@@ -67,8 +67,8 @@ public class BattleManager : NetworkBehaviour {
         playersList.Add(player);
         entities.Add(player);
 
-        // The battle starts once there are at least as many players as server connections.
-        if(playersList.Count >= NetworkServer.connections.Count)
+        // The battle starts, once, when there are at least as many players as server connections.
+        if(currentPlayer == null && playersList.Count >= NetworkServer.connections.Count)
         {
             StartCoroutine(StartBattle());
         }
@@ -78,10 +78,13 @@ public class BattleManager : NetworkBehaviour {
     {
         while (!IsBattleOver())
         {
-            foreach (Entity entity in entities)
+            foreach (Entity entity in entities.ToArray())
             {
                 if (entity.State == EntityStates.Dead)
                     continue;
+                // A turn can end the battle, which stops this loop only at its next wait.
+                if (IsBattleOver())
+                    yield break;
                 currentPlayer = entity;
                 currentPlayer.StartTurn();
                 // Each entity keeps the turn until its state becomes WaitingForTurn; the loop
@@ -105,7 +108,8 @@ public class BattleManager : NetworkBehaviour {
         }
         foreach (Entity entity in entities)
         {
-            entity.EndTurn();
+            if (entity.State != EntityStates.Dead)
+                entity.EndTurn();
         }
     }
 

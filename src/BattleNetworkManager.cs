@@ -18,8 +18,6 @@ public class BattleNetworkManager : NetworkManager
 
     public override void ServerChangeScene(string newSceneName)
     {
-        // The scene is loaded here as well as through the base call.
-        SceneManager.LoadScene(newSceneName);
         base.ServerChangeScene(newSceneName);
     }
     

@@ -41,6 +41,7 @@ public class DialogBox : MonoBehaviour {
         cursor = 0;
         dialogText = newText;
         EndDialog = ToDoOnEnd;
+        button.interactable = true;
         NextText();
     }
     public void InitAndShow(string text, Action todo = null)
@@ -72,6 +73,8 @@ public class DialogBox : MonoBehaviour {
             if (cursor + end < dialogText.Length && !splitter.Contains(dialogText[cursor + end]))
                 while (end > 0 && dialogText[cursor + end] != ' ')
                     end--;
+            if (end == 0)
+                end = Math.Min(dialogMaxLength, dialogText.Length - cursor);
             currentText.text = dialogText.Substring(cursor, end);
             cursor += end;
         }

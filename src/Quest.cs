@@ -29,6 +29,7 @@ public class Quest : ScriptableObject
             // Resyncs the index to the local step counter each round so one callback advance
             // equals one step.
             currentStepIndex = stepIdx;
+            currentStepAmount = 0;
 
             // An empty step dialog shows nothing.
             if (Steps[currentStepIndex].Dialog != string.Empty)
@@ -93,8 +94,6 @@ public class Quest : ScriptableObject
 
     private void OnMonsterKill(BattleManager bm)
     {
-        // The kill count is not reset between steps, so kills from an earlier kill step count
-        // toward a later one.
         currentStepAmount++;
         if (Steps[currentStepIndex].Amount <= currentStepAmount)
         {

@@ -94,10 +94,10 @@ public class JobTests
     [Fact]
     public void Quest_StepsAreStruckWithTheirDialogsUntilItEnds()
     {
-        string[] shows = Shows(Run("click Host\nclick Close\nshow\nmouse 1 1\nwait 40\nshow\n" + ToZone + "show\n" + Fight));
+        string[] shows = Shows(Run("click Host\nclick DialogBox\nclick Close\nshow\nmouse 1 1\nwait 40\nshow\n" + ToZone + "show\n" + Fight));
         Assert.DoesNotContain("DialogBox", shows[0]);
         Assert.Contains("\"-̶ ̶W̶a̶l̶k̶ ̶o̶n̶ ̶t̶h̶e̶ ̶m̶a̶p̶\"\n      StepLine(Clone) \"- Enter the zone\"", shows[1]);
-        Assert.Contains("Text \"Monsters lurk in the zone to the north east.\"", shows[1]);
+        Assert.Contains("DialogBox [button]\n    Text \"Monsters lurk in the zone to the north east.\"", shows[1]);
         Assert.Contains("Text \"Pick a spell, then press a cell to cast it.\"", shows[2]);
         Assert.Contains("Text \"Well done, the tutorial is over.\"", shows[4]);
         Assert.DoesNotContain("Tutorial", shows[4]);

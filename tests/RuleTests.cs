@@ -71,6 +71,17 @@ public class RuleTests
     }
 
     [Fact]
+    public void Network_AServerSceneChangeLoadsTheSceneOnce()
+    {
+        int loads = 0;
+        System.Action<Scene, Scene> count = (old, loaded) => loads++;
+        SceneManager.activeSceneChanged += count;
+        Battle();
+        SceneManager.activeSceneChanged -= count;
+        Assert.Equal(1, loads);
+    }
+
+    [Fact]
     public void Spell_CastsOnlyInRangeOnTheGridWhenCovered()
     {
         Player player = Battle();
@@ -126,7 +137,11 @@ public class RuleTests
         AI[] enemies = Object.FindObjectsOfType<AI>();
         Quest hunt = ScriptableObject.CreateInstance<Quest>();
         hunt.Title = "Hunt";
-        hunt.Steps = new[] { new QuestStep { Type = StepType.KillMonster, Amount = 2, Description = "Kill two", Dialog = "" } };
+        hunt.Steps = new[]
+        {
+            new QuestStep { Type = StepType.KillMonster, Amount = 1, Description = "Kill one", Dialog = "" },
+            new QuestStep { Type = StepType.KillMonster, Amount = 2, Description = "Kill two more", Dialog = "" }
+        };
         hunt.EndDialog = "";
         PlayerDataManager.singleton.NewQuest(hunt);
 
@@ -139,8 +154,45 @@ public class RuleTests
 
         enemies[1].TakeDamage(10);
         Engine.Frame();
-        Assert.Contains(hunt, PlayerDataManager.singleton.DoneQuests);
+        // The second step counts its own kills, so one more kill leaves it open.
+        Text[] lines = Object.FindObjectsOfType<QuestUI>().First(quest => quest.title == "Hunt").GetComponentsInChildren<Text>();
+        Assert.Equal(new[] { true, false }, lines.Skip(1).Select(line => line.text.Contains('\u0336')));
+        Assert.Contains(hunt, PlayerDataManager.singleton.CurrentQuests);
         Assert.True(Object.FindObjectOfType<BattleEnded>().transform.GetChild(0).gameObject.activeSelf);
+
+        player = Battle();
+        player.Position = new Coord2(1, 2);
+        player.stats.Health = 1;
+        player.EndTurn();
+        Engine.Frame();
+        // A loss leaves the player dead, with the Return button and one score row.
+        Assert.Equal((EntityStates.Dead, 2), (((Entity)player).State, Object.FindObjectOfType<BattleEnded>().transform.GetChild(0).childCount));
+    }
+
+    [Fact]
+    public void Battle_APlayerJoiningMidBattlePlaysFromTheNextRound()
+    {
+        Player player = Battle();
+        player.stats.MovementPoints = 0;
+        var connection = new NetworkConnection();
+        NetworkServer.connections.Add(connection);
+        try
+        {
+            NetworkManager.singleton.OnServerAddPlayer(connection, 0);
+            Engine.Frame();
+            Player joined = Object.FindObjectsOfType<Player>().Single(other => other != player);
+            Assert.Equal(0, player.stats.MovementPoints);
+            player.EndTurn();
+            Engine.Frame();
+            Assert.Equal(EntityStates.Playing, ((Entity)player).State);
+            player.EndTurn();
+            Engine.Frame();
+            Assert.Equal((EntityStates.WaitingForTurn, EntityStates.Playing), (((Entity)player).State, ((Entity)joined).State));
+        }
+        finally
+        {
+            NetworkServer.connections.Remove(connection);
+        }
     }
 
     [Fact]
