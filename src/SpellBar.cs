@@ -5,10 +5,6 @@ using UnityEngine.UI;
 
 public class SpellBar : MonoBehaviour {
 
-    /// <summary>
-    /// Copy the loop index so each listener keeps its own value; a lambda capturing i directly
-    /// would see the loop's final value.
-    /// </summary>
     private Player currentPlayer;
     private IEnumerator playerSpellCoroutine;
     Button[] buttons;
@@ -18,6 +14,8 @@ public class SpellBar : MonoBehaviour {
         buttons = GetComponentsInChildren<Button>();
         for (int i = 0; i < buttons.Length; i++)
         {
+			// Copy the loop index so each listener keeps its own value; a lambda capturing i
+			// directly would see the loop's final value.
 			int buttonIndex = i;
 			buttons [i].onClick.AddListener (delegate {
 				ButtonClicked (buttonIndex);
