@@ -6,7 +6,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>The rules the jobs rest on, in this process: the start's scenes, hosted once.</summary>
+/// <summary>The rules that play rests on, in this process: the start's scenes, hosted once.</summary>
 public class RuleTests
 {
     static RuleTests()

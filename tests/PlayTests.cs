@@ -6,8 +6,8 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
 
-/// <summary>One test a job, each driving the start with typed commands in a fresh process.</summary>
-public class JobTests
+/// <summary>One test for each part of play, each driving the start with typed commands in a fresh process.</summary>
+public class PlayTests
 {
     const string ToZone = "mouse 8 8\nwait 30\n";
     const string ToBattle = "click Host\nmouse 1 1\nwait 40\n" + ToZone;
